@@ -180,22 +180,23 @@ namespace Kactus
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] parametros;
-            // Any value other than DBNull is cast straight to object[]. A scalar here throws
-            // InvalidCastException, which is reported through the general catch clause.
-            if (!(Data is DBNull))
-            {
-                parametros = (object[])Data;
-            }
-            else
-            {
-                
-                parametros = new object[1];
-                parametros[0] = "";
-            }
+            object[] parametros = null;
 
             try
-            {   
+            {
+                // Any value other than DBNull is cast straight to object[]. A scalar here throws
+                // InvalidCastException, which is reported through the general catch clause.
+                if (!(Data is DBNull))
+                {
+                    parametros = (object[])Data;
+                }
+                else
+                {
+
+                    parametros = new object[1];
+                    parametros[0] = "";
+                }
+
                 return com.AS_DataRequest(ProviderName, parametros);
             }
             catch (FaultException ex)
