@@ -53,8 +53,8 @@ namespace Kactus
         /// <summary>
         /// Rebuilds the channel from the stored connection values, then logs in again with the
         /// stored payload. A login result of 1 is raised as a COMException carrying the server's
-        /// error text. If ProgramLogin itself fails to communicate, it returns 0, so no exception
-        /// is raised here and the caller's retry runs on the new channel.
+        /// error text. If ProgramLogin itself fails to communicate, it returns 1 with the exception
+        /// message, which is raised here the same way, so the caller does not retry without a login.
         /// </summary>
         private void InicializaServer()
         {
@@ -85,25 +85,18 @@ namespace Kactus
                 throw new COMException(ex.Message);
             }
              // Si ocurre algún error de comunicaciones, creamos nuevo chanel 
-            catch (CommunicationException)
+            catch (CommunicationException ex)
             {
-                // The retry is attempted only once. If the retried call fails, its exception
-                // leaves this method unwrapped, because a catch clause does not cover exceptions
-                // thrown inside a sibling catch.
+                // The delta is not sent again on the new channel: it may already have been
+                // applied, so the failure is reported to the caller instead.
                 InicializaServer();
-                var value = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (value == null)
-                    return DBNull.Value;
-                else return value;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             // Si ocurre algún error de conexión (por tiempo de espera), creamos nuevo chanel 
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 InicializaServer();
-                var value = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (value == null)
-                    return DBNull.Value;
-                else return value;
+                throw new COMException(ex.GetType().FullName + Message);
             } 
             catch (Exception ex)
             {
@@ -337,7 +330,7 @@ namespace Kactus
 
         /// <summary>
         /// Returns the server's result code. A value of 1 is what InicializaServer treats as a
-        /// login failure. On a communication failure or timeout this method returns 0 with the
+        /// login failure. On a communication failure or timeout this method returns 1 with the
         /// exception message in p_txtError and p_data_out set to 0, rather than throwing.
         /// </summary>
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
@@ -362,13 +355,13 @@ namespace Kactus
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -562,9 +555,9 @@ namespace Kactus
         }
 
         /// <summary>
-        /// On a communication failure or timeout, this method reconnects and executes the SQL a
-        /// second time. A statement that already reached the server before the failure may
-        /// therefore run twice.
+        /// On a communication failure or timeout, this method reconnects but does not execute the
+        /// SQL a second time, because a statement that already reached the server would run
+        /// twice. The failure is reported as a COMException.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -586,25 +579,15 @@ namespace Kactus
                 throw new COMException(ex.Message);
             }
              // Si ocurre algún error de comunicaciones, creamos nuevo chanel 
-            catch (CommunicationException)
+            catch (CommunicationException ex)
             {
                 InicializaServer();
-
-                object[] parameters = (object[])pDataIN;
-                object[] parameters2;
-                int nResult = com.EjecutarSQL(parameters, out parameters2, out pStError);
-                pDataOUT = parameters2;
-                return nResult;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 InicializaServer();
-
-                object[] parameters = (object[])pDataIN;
-                object[] parameters2;
-                int nResult = com.EjecutarSQL(parameters, out parameters2, out pStError);
-                pDataOUT = parameters2;
-                return nResult;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
@@ -617,8 +600,8 @@ namespace Kactus
         }
 
         /// <summary>
-        /// Unlike EjecutarSQL, this method never reconnects or retries, so a transaction step is
-        /// not replayed on a fresh session.
+        /// Like EjecutarSQL, this method never retries, so a transaction step is not replayed on a
+        /// fresh session; unlike it, this method does not reconnect either.
         /// </summary>
         public int ManageTransaction(object pDataIn, out object pDataOut, out string pStError)
         {
@@ -663,8 +646,11 @@ namespace Kactus
             g_valueA = valueA;
             g_valueB = valueB;
             
-            // Replacing the channel does not close the previous one, and only the current channel
-            // is closed by Dispose.
+            // The previous channel is aborted before it is replaced, and Dispose closes the current one.
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
 
         }

@@ -75,7 +75,7 @@ public class AppServerProxyTests : IDisposable
         Assert.Equal("Usuario no válido", error);
 
         server.Dispose();
-        Assert.Equal(0, proxy.ProgramLogin(new object[] { "pedro" }, out dataOut, out error));
+        Assert.Equal(1, proxy.ProgramLogin(new object[] { "pedro" }, out dataOut, out error));
         Assert.Equal(0, dataOut);
         Assert.NotEmpty(error);
     }
@@ -166,12 +166,6 @@ public class AppServerProxyTests : IDisposable
         RestartServer();
         int recsOut;
         Assert.Equal(new object[] { "Empleados", "", new object[] { 5 } }, GetRecords(5, out recsOut));
-
-        RestartServer();
-        object dataOut;
-        string error;
-        Assert.Equal(1, proxy.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-        Assert.Equal(new object[] { "SELECT 1" }, dataOut);
     }
 
     [Fact]
@@ -185,7 +179,7 @@ public class AppServerProxyTests : IDisposable
     }
 
     [Fact]
-    public void ExecuteAndManageTransactionAreNotRetried()
+    public void WritesAreNotSentAgainAfterADroppedSession()
     {
         Login("pedro");
         RestartServer();
@@ -199,6 +193,20 @@ public class AppServerProxyTests : IDisposable
         string error;
         var ex = Assert.Throws<COMException>(() => proxy.ManageTransaction(new object[] { "COMMIT" }, out dataOut, out error));
         Assert.StartsWith("System.TimeoutException", ex.Message);
+
+        // EjecutarSQL and AS_ApplyUpdates rebuild the session with the stored login, but leave
+        // sending the write again to the caller.
+        proxy.Set_Appserver(valueA, valueB);
+        Login("pedro");
+        RestartServer();
+        ex = Assert.Throws<COMException>(() => proxy.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+        Assert.StartsWith("System.TimeoutException", ex.Message);
+        Assert.Equal(1, proxy.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+
+        RestartServer();
+        int errorCount;
+        Assert.Throws<COMException>(() => proxy.AS_ApplyUpdates("Empleados", "delta", 0, out errorCount, ref ownerData));
+        Assert.Equal("delta", proxy.AS_ApplyUpdates("Empleados", "delta", 0, out errorCount, ref ownerData));
     }
 
     [Fact]
