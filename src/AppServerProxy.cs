@@ -500,8 +500,7 @@ namespace Kactus
             {
                 object[] parameters = (object[])pDataIN;
 
-                int nResult = com.GenerarRMT(parameters);
-                return nResult;
+                return com.GenerarRMT(parameters);
             }
             catch (FaultException ex)
             {
